@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Score orb that adds points and health on player contact, then destroys itself.
+/// </summary>
+public class CollectibleOrbScript : MonoBehaviour
+{
+
+    public AudioClip pickup;
+    AudioSource audioSrc;
+    public int scoreToAdd = 10;
+    // Use this for initialization
+    void Start()
+    {
+        audioSrc = GetComponent<AudioSource>();
+    }
+
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        if (coll.gameObject.tag == "Player")
+        {
+            // PlayOneShot on this object's own source may be cut off by the Destroy just after.
+            audioSrc.PlayOneShot(pickup);
+            GameManager.instance.SpawnFeedback(GameManager.instance.CollectCollectibleFeedback, transform.position, 2f);
+            ApplyBenefits();
+            Destroy(this.gameObject);
+        }
+    }
+    void ApplyBenefits()
+    {
+        // The score is passed to two systems and also added to player health.
+        GameManager.instance.TallyScore(scoreToAdd, 1, false);
+        GameManager.ScoreManager.IncreaseScore(scoreToAdd, null);
+        GameManager.instance.Player.CurrentHealth += scoreToAdd;
+    }
+}
