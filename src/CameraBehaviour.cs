@@ -191,9 +191,7 @@ public class CameraBehaviour : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The += writes the offset into originalCamPos, so offsets accumulate and the final
-            // reset goes to the drifted position.
-            Camera.main.transform.position = new Vector3(originalCamPos.x += x, originalCamPos.y += y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }

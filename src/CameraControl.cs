@@ -72,9 +72,7 @@ public class CameraControl : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The += writes each offset into originalCamPos, so the shake drifts and the final
-            // reset goes to the drifted position.
-            Camera.main.transform.position = new Vector3(originalCamPos.x += x, originalCamPos.y += y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
