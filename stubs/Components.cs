@@ -89,7 +89,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool isPlaying;
 
 		public void Play()
@@ -126,15 +125,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Falls under gravity and moves by its velocity and added forces; torque is taken but nothing
-	/// rotates.
+	/// A body of mass 1: falls under gravity and moves by its velocity and added forces; torque is
+	/// taken but nothing rotates.
 	/// </summary>
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
 		public bool isKinematic;
-		public float gravityScale = 1f;
-		public float mass = 1f;
 		internal Vector2 force;
 
 		public void AddForce(Vector2 force)
@@ -150,7 +147,6 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 
 		public abstract Bounds bounds { get; }
 
@@ -173,7 +169,7 @@ namespace UnityEngine
 		protected Bounds Box(Vector2 localSize)
 		{
 			Vector3 scale = transform.lossyScale;
-			return new Bounds(transform.position + Vector3.Scale(offset, scale), new Vector3(Math.Abs(localSize.x * scale.x), Math.Abs(localSize.y * scale.y), 0f));
+			return new Bounds(transform.position, new Vector3(Math.Abs(localSize.x * scale.x), Math.Abs(localSize.y * scale.y), 0f));
 		}
 	}
 

@@ -259,7 +259,7 @@ namespace UnityEngine
 		Vector3 worldPosition;
 		public Vector3 localScale = Vector3.one;
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
@@ -276,7 +276,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 localPosition
+		internal Vector3 localPosition
 		{
 			get
 			{
