@@ -176,7 +176,7 @@ public class CameraBehaviour : MonoBehaviour
 
         while (elapsed < duration)
         {
-            elapsed += Time.deltaTime;
+            elapsed += Time.unscaledDeltaTime;
 
             float percentComplete = elapsed / duration;
             // Full strength for the first 75% of the duration, then fades linearly to 0, e.g. at

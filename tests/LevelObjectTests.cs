@@ -93,6 +93,11 @@ public class LevelObjectTests
 		Assert.Equal(200, GameManager.ScoreManager.ScoreGathered);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.True(particle.isPlaying);
+		// In the dash's slow motion the shake still ends on unscaled time.
+		Time.timeScale = 0.02f;
+		Play.Keys(20);
+		Assert.Equal(start, cam.position);
+		Time.timeScale = 0.5f;
 		Play.Keys(40);
 		Assert.Equal(start, cam.position);
 		Play.PutPlayer(47f);
