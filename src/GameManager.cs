@@ -312,14 +312,6 @@ public class GameManager : MonoBehaviour
 
 	private void CheckComboCounter(int comboStage)
 	{
-		// Restores full alpha that TallyScore zeroed, but only when a sprite is already assigned.
-		if(currentComboImg.sprite)
-		{
-			if(currentComboImg.color.a == 0)
-			{
-				currentComboImg.color = new Color(currentComboImg.color.r, currentComboImg.color.g, currentComboImg.color.b, 1f);
-			}
-		}
 		currentComboAnim.gameObject.SetActive(false);
 		currentComboAnim.gameObject.SetActive(true);
 		// Stages 0, 1 and 8 match no range and keep the previous sprite.
@@ -342,6 +334,14 @@ public class GameManager : MonoBehaviour
 		if(comboStage >= 15)
 		{
 			currentComboImg.sprite = comboFeedback[4];
+		}
+		// Restores full alpha that TallyScore zeroed, once this stage has a sprite.
+		if(currentComboImg.sprite)
+		{
+			if(currentComboImg.color.a == 0)
+			{
+				currentComboImg.color = new Color(currentComboImg.color.r, currentComboImg.color.g, currentComboImg.color.b, 1f);
+			}
 		}
 
 	}

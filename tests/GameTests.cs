@@ -133,6 +133,11 @@ public class GameTests
 		Play.Keys(10);
 		Assert.Equal("800", Play.Text("Score"));
 		Assert.Equal(0, GameManager.ScoreManager.ScoreGathered);
+
+		// The tally hid the award; the next combo's stage shows it again.
+		GameManager.ScoreManager.IncreaseScore(ScoreManager.StuntTypes.WALLDASHCOMBO);
+		GameManager.ScoreManager.IncreaseScore(ScoreManager.StuntTypes.WALLDASHCOMBO);
+		Assert.Equal(1f, GameObject.Find("award").GetComponent<Image>().color.a);
 	}
 
 	[Fact]
