@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class SteamPropellerScript : MonoBehaviour {
 
@@ -27,10 +28,8 @@ public class SteamPropellerScript : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D col) {
 		// True only when the collider's layer bit is set in the mask.
 		if (layersToDetect == (layersToDetect | (1 << col.gameObject.layer))) {
-			// Skipping duplicates stops an object with several colliders from being pushed more
-			// than once per frame.
-			if (!detectedObjects.Contains(col.gameObject.GetComponent<Rigidbody2D>()))
-				detectedObjects.Add (col.gameObject.GetComponent<Rigidbody2D>());
+			// One entry per collider, so a body with several colliders stays until its last one leaves.
+			detectedObjects.Add (col.gameObject.GetComponent<Rigidbody2D>());
 		}
 	}
 
@@ -42,7 +41,8 @@ public class SteamPropellerScript : MonoBehaviour {
 
 	void AddPropulsionForce() {
 		// Apply the steam propulsion to all the objects
-		foreach (Rigidbody2D rb in detectedObjects) {
+		// Distinct pushes a body with several colliders only once per frame.
+		foreach (Rigidbody2D rb in detectedObjects.Distinct()) {
 			// Applied every frame in Update, so the total push depends on frame rate.
 			rb.AddForce(new Vector2(propelStrength_X, propelStrength_Y));
 		}

@@ -159,5 +159,19 @@ public class LevelObjectTests
 		Play.Keys(60);
 		Assert.True(Play.Player.transform.position.y > 2f);
 		Assert.Equal(0.5f, crateBox.transform.position.y, 2);
+
+		// A body stays lifted while its taller collider is in, after its shorter one has left.
+		Play.PutPlayer(0f);
+		GameObject rider = new GameObject("Rider");
+		rider.layer = Scenes.PlayerLayer;
+		rider.transform.position = new Vector3(44f, 5f, 0f);
+		rider.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2.5f);
+		rider.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+		Rigidbody2D body = rider.AddComponent<Rigidbody2D>();
+		Play.Keys(1);
+		rider.transform.position = new Vector3(44f, 6.9f, 0f);
+		body.velocity = Vector2.zero;
+		Play.Keys(10);
+		Assert.True(body.velocity.y > 0f);
 	}
 }
