@@ -19,8 +19,9 @@ public class CollectibleOrbScript : MonoBehaviour
     {
         if (coll.gameObject.tag == "Player")
         {
-            // PlayOneShot on this object's own source may be cut off by the Destroy just after.
-            audioSrc.PlayOneShot(pickup);
+            // Played at this point, not on this object's own source, which the Destroy below would
+            // cut off.
+            AudioSource.PlayClipAtPoint(pickup, transform.position);
             GameManager.instance.SpawnFeedback(GameManager.instance.CollectCollectibleFeedback, transform.position, 2f);
             ApplyBenefits();
             Destroy(this.gameObject);

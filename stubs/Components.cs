@@ -100,6 +100,18 @@ namespace UnityEngine
 		{
 			isPlaying = enabled;
 		}
+
+		/// <summary>
+		/// Plays the clip on a new object at that point, so it outlives the caller; clips have no
+		/// length here, so the object is removed two seconds later.
+		/// </summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			GameObject player = new GameObject("ClipAtPoint");
+			player.transform.position = position;
+			player.AddComponent<AudioSource>().PlayOneShot(clip);
+			Destroy(player, 2f);
+		}
 	}
 
 	public class ParticleSystem : Component

@@ -60,6 +60,8 @@ public class LevelObjectTests
 		Assert.Equal(10, GameManager.instance.TotalScore);
 		Assert.Equal(10, GameManager.ScoreManager.ScoreGathered);
 		Assert.NotNull(GameObject.Find("Collect_Collectible(Clone)"));
+		// The pickup sound outlives the orb.
+		Assert.Contains(Engine.Active<AudioSource>(), s => s.isPlaying && s.transform.position.Equals(new Vector3(20f, 1f, 0f)));
 	}
 
 	[Fact]
