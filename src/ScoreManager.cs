@@ -105,8 +105,6 @@ public class ScoreManager : MonoBehaviour {
 		// it and flags the text as new.
 		if (currentStunt != stunt) {
 			currentStunt = stunt;
-			// currentStunt is not reset by ResetCombo, so repeating a stunt after a tally still
-			// accumulates onto the old stunt score.
 			currentStuntScore = 0;	
 			isNewStunt = true;
 		}
@@ -142,6 +140,7 @@ public class ScoreManager : MonoBehaviour {
 	void ResetCombo() {
 		comboCounter = 0;
 		scoreGathered = 0;
+		currentStunt = StuntTypes.NONE;
 		currentComboTime = 0f;
 		requireTallyScore = false;
 	}
