@@ -127,8 +127,7 @@ public class CameraControl : MonoBehaviour
             BoundaryLock(LockEdges.TOP);
         }
         #region camLock
-        // When both axes are locked, only the vertical branch runs, so X keeps following the
-        // player.
+        // When both axes are locked, the vertical branch runs and holds X at LockX too.
         if (!boundaryhit)
         {
             Vector3 destination = new Vector3(_player.transform.position.x + offset.x, _player.transform.position.y + offset.y, this.transform.position.z);
@@ -138,7 +137,7 @@ public class CameraControl : MonoBehaviour
         else if (boundaryhit && Vboundaryhit)
         {
 
-            Vector3 destination = new Vector3(_player.transform.position.x + offset.x, LockY, this.transform.position.z);
+            Vector3 destination = new Vector3(Hboundaryhit ? LockX : _player.transform.position.x + offset.x, LockY, this.transform.position.z);
             this.transform.position = Vector3.Lerp(this.transform.position, destination, Time.deltaTime * camSpeed);
             CheckOrthographicOffset();
         }
