@@ -7,12 +7,10 @@ public class CollectibleOrbScript : MonoBehaviour
 {
 
     public AudioClip pickup;
-    AudioSource audioSrc;
     public int scoreToAdd = 10;
     // Use this for initialization
     void Start()
     {
-        audioSrc = GetComponent<AudioSource>();
     }
 
     void OnTriggerEnter2D(Collider2D coll)

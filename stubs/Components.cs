@@ -107,10 +107,10 @@ namespace UnityEngine
 		/// </summary>
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
-			GameObject player = new GameObject("ClipAtPoint");
-			player.transform.position = position;
-			player.AddComponent<AudioSource>().PlayOneShot(clip);
-			Destroy(player, 2f);
+			GameObject source = new GameObject("ClipAtPoint");
+			source.transform.position = position;
+			source.AddComponent<AudioSource>().PlayOneShot(clip);
+			Destroy(source, 2f);
 		}
 	}
 
