@@ -74,7 +74,7 @@ public class CameraBehaviour : MonoBehaviour
         {
             // Zooms in while _changeZoom is true and back out when false, until ChangeZoom clears
             // _isZooming.
-            ChangeZoom(_changeZoom ? true : false);
+            ChangeZoom(_changeZoom);
         }
     }
 

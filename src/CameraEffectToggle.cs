@@ -38,11 +38,11 @@ public class CameraEffectToggle : MonoBehaviour
     {
         foreach (PostEffectsBase effect in effects)
         {
-            effect.enabled = show ? true : false;
+            effect.enabled = show;
         }
         foreach (ImageEffectBase effect in imageEffects)
         {
-            effect.enabled = show ? true : false;
+            effect.enabled = show;
         }
     }
 }

@@ -21,7 +21,7 @@ public class CameraModifier : MonoBehaviour
     {
         if (col.gameObject.layer == playerLayer)
         {
-            GameManager.instance.SceneCam.SetOffset(offsetOverride, offsetSpeed != 0 ? offsetSpeed : 0);
+            GameManager.instance.SceneCam.SetOffset(offsetOverride, offsetSpeed);
         }
     }
 

@@ -111,7 +111,7 @@ public class ScoreManager : MonoBehaviour {
 
 		TrackStuntScore (scoreProceed);
 		GameManager.instance.SetComboText (scoreGathered, comboCounter);
-		GameManager.instance.SetStuntText (stuntName [stunt], currentStuntScore, isNewStunt ? true : false, true);
+		GameManager.instance.SetStuntText (stuntName [stunt], currentStuntScore, isNewStunt, true);
 	}
 
 	// Tracks the score of the current stunt
