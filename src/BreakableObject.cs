@@ -58,7 +58,7 @@ public class BreakableObject : MonoBehaviour
     {
         // Spawned as a child with colliders off so it stays hidden inside the crate until the
         // break ends.
-        collectible = (GameObject)Instantiate(GameManager.instance.CrateCollectible, transform.position, Quaternion.identity);
+        collectible = Instantiate(GameManager.instance.CrateCollectible, transform.position, Quaternion.identity);
         collectible.transform.parent = transform;
         collectible.GetComponent<CircleCollider2D>().enabled = false;
         collectible.GetComponent<BoxCollider2D>().enabled = false;

@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
 		_instance = this;
 		// Half the visible world width: orthographic size is half the view height, so with size 5
 		// at 1920x1080 this gives 5 * 1.777 = 8.89 units.
-		float aspectRatio = (float) Screen.width / (float) Screen.height;
+		float aspectRatio = (float) Screen.width / Screen.height;
 		widthOrtho = Camera.main.orthographicSize * aspectRatio;
 		// Components must be referenced before feedback is built, since CreateUI parents to
 		// HUDCanvas and ReferenceComboFeedback writes to the score texts.
@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	private GameObject CreateUI(string resourcePath, bool activeOnStart = false)
 	{
-		GameObject uiObj = Instantiate(Resources.Load<GameObject>(resourcePath)) as GameObject;
+		GameObject uiObj = Instantiate(Resources.Load<GameObject>(resourcePath));
 		uiObj.transform.SetParent(HUDCanvas.transform, false);
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.SetActive(activeOnStart);
@@ -405,7 +405,7 @@ public class GameManager : MonoBehaviour
 	public GameObject SpawnFeedback(GameObject spawnObj, Vector3 spawnPos, float destroyDelay)
 	{
 		GameObject particle = null;
-		particle = Instantiate(spawnObj, spawnPos, Quaternion.identity) as GameObject;
+		particle = Instantiate(spawnObj, spawnPos, Quaternion.identity);
 		Destroy(particle, destroyDelay);
 		return particle;
 	}
@@ -550,7 +550,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public GameObject Spawn(GameObject spawn, Vector3 pos, float destroyTime = 0)
 	{
-		GameObject newObject = Instantiate(spawn, pos, Quaternion.identity) as GameObject;
+		GameObject newObject = Instantiate(spawn, pos, Quaternion.identity);
 		if(destroyTime != 0f)
 			Destroy(newObject, destroyTime);
 
@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour
 
 	public GameObject HUDSpawn(GameObject spawn, float destroyTime = 0)
 	{
-		GameObject spawnObj = Instantiate(spawn) as GameObject;
+		GameObject spawnObj = Instantiate(spawn);
 
 		spawnObj.transform.SetParent(HUDCanvas.transform, false);
 

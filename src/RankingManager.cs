@@ -55,9 +55,9 @@ public class RankingManager : MonoBehaviour {
 		// 500000 and 280. HARD needs 1.4 times the stunts in half the time, giving 1400000 and
 		// 100.
 		if (difficulty != LevelDifficulty.MEDIUM) {
-			float newStuntThreshold = stuntThresholdMax * ((int) difficulty == 0 ? 0.5f : 1.4f);
+			float newStuntThreshold = stuntThresholdMax * (difficulty == LevelDifficulty.EASY ? 0.5f : 1.4f);
 			stuntThresholdMax = (int) newStuntThreshold;
-			float newTimeThreshold = timeThresholdMin * ((int) difficulty == 0 ? 1.4f : 0.5f);
+			float newTimeThreshold = timeThresholdMin * (difficulty == LevelDifficulty.EASY ? 1.4f : 0.5f);
 			timeThresholdMin = (int) newTimeThreshold;
 		}
 	}
@@ -106,8 +106,8 @@ public class RankingManager : MonoBehaviour {
 
 	// Calculate the Stunt Ranking
 	Rankings CalculateStuntRanking() {
-		float score = (float) GameManager.instance.TotalScore;
-		float threshold = (float) stuntThresholdMax;
+		float score = GameManager.instance.TotalScore;
+		float threshold = stuntThresholdMax;
 		Rankings calculatedRanking = Rankings.SS;
 
 		if (score < threshold) {
@@ -134,7 +134,7 @@ public class RankingManager : MonoBehaviour {
 	// Calculates the Time Ranking
 	Rankings CalculateTimeRanking() {
 		float time = Time.timeSinceLevelLoad;
-		float threshold = (float) timeThresholdMin;
+		float threshold = timeThresholdMin;
 		Rankings calculatedRanking = Rankings.SS;
 		
 		if (time > threshold) {

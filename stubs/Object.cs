@@ -48,14 +48,14 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			return Engine.Instantiate((GameObject)original, null);
+			return Engine.Instantiate(original as GameObject, null) as T;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return Engine.Instantiate((GameObject)original, position);
+			return Engine.Instantiate(original as GameObject, position) as T;
 		}
 
 		public static void Destroy(Object obj, float t = 0f)
