@@ -50,7 +50,6 @@ public class CameraBehaviour : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        float width = Camera.main.orthographicSize;
         startingOrtho = Camera.main.orthographicSize;
         startingOffset = cameraOffset;
         startDamping = damping;
@@ -62,8 +61,8 @@ public class CameraBehaviour : MonoBehaviour
             // edge, e.g. level center 0, extents 50, half-width 10 gives x from -40 to 40.
             _leftBound = level.transform.position.x - level.bounds.extents.x + GameManager.instance.WidthOrtho;
             _rightBound = level.transform.position.x + level.bounds.extents.x - GameManager.instance.WidthOrtho;
-            _bottomBound = level.transform.position.y - level.bounds.extents.y + width;
-            _topBound = level.transform.position.y + level.bounds.extents.y - width;
+            _bottomBound = level.transform.position.y - level.bounds.extents.y + startingOrtho;
+            _topBound = level.transform.position.y + level.bounds.extents.y - startingOrtho;
         }
     }
 

@@ -33,7 +33,7 @@ public class ConveyerBeltScript : MonoBehaviour
                 Vector3 movement = new Vector3(magnitude * direction, 0, 0);
                 // Moves the transform directly instead of applying a force, so speed is magnitude
                 // * direction per second.
-                coll.gameObject.GetComponent<Transform>().transform.Translate(movement * Time.deltaTime, Space.World);
+                coll.gameObject.transform.Translate(movement * Time.deltaTime, Space.World);
             }
         }
     }

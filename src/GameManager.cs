@@ -404,8 +404,7 @@ public class GameManager : MonoBehaviour
 	#region Feedback Reference
 	public GameObject SpawnFeedback(GameObject spawnObj, Vector3 spawnPos, float destroyDelay)
 	{
-		GameObject particle = null;
-		particle = Instantiate(spawnObj, spawnPos, Quaternion.identity);
+		GameObject particle = Instantiate(spawnObj, spawnPos, Quaternion.identity);
 		Destroy(particle, destroyDelay);
 		return particle;
 	}

@@ -60,9 +60,7 @@ public class ScoreManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="scoreToAdd">Score to add.</param>
 	public void IncreaseScore(int scoreToAdd, string textOverride = null) {
-		int scoreProceed = scoreToAdd;
-		
-		scoreGathered += scoreProceed;
+		scoreGathered += scoreToAdd;
 		requireTallyScore = true;
 		// Any scoring resets the combo timeout, extending the open combo.
 		currentComboTime = 0f;

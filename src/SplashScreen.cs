@@ -12,11 +12,11 @@ public class SplashScreen : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Calculates Animation Time
-		float _curAnimTime = (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime) * 10; // Scale the normalized animation time of the current state to a period of 10
+		_currentAnimTime = (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime) * 10; // Scale the normalized animation time of the current state to a period of 10
 
 		// Input is accepted only between 70% and 90% of the animation. Pressing a key jumps to 90%
 		// to skip ahead.
-		if (_curAnimTime >= 7.0f && _curAnimTime < 9.0f) {
+		if (_currentAnimTime >= 7.0f && _currentAnimTime < 9.0f) {
 			if (Input.anyKeyDown || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2)) {
 				GetComponent<Animator>().Play ("Fade Animation", 0, 0.9f);
 			}
@@ -24,7 +24,7 @@ public class SplashScreen : MonoBehaviour {
 
 		// normalizedTime keeps growing past 1 on looping states, so this fires once the first pass
 		// completes.
-		if (_curAnimTime >= 10.0f) { // Once the animation has finished, go to scene 1
+		if (_currentAnimTime >= 10.0f) { // Once the animation has finished, go to scene 1
 			Application.LoadLevel (1);
 		}
 	}
