@@ -100,7 +100,7 @@ public class CameraBehaviour : MonoBehaviour
     {
         // Snap threshold: Lerp never exactly reaches the target, so within 0.2 units the size is
         // set directly.
-        float temp = .2f;
+        float snapDistance = .2f;
         float zoomTo = zoomIn ? dashZoomSize : startingOrtho;
         // Unscaled time keeps the zoom running during slow motion.
         Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, zoomTo, Time.unscaledDeltaTime * (zoomIn ? dashInitialiseSpeed : dashInitialiseOutSpeed));
@@ -109,7 +109,7 @@ public class CameraBehaviour : MonoBehaviour
         if (zoomIn)
         {
             // Stop zooming in, once Dash Zoom Size is reached
-            if ((zoomTo - Camera.main.orthographicSize) < temp)
+            if ((zoomTo - Camera.main.orthographicSize) < snapDistance)
             {
                 Camera.main.orthographicSize = zoomTo;
                 _isZooming = false;
@@ -118,7 +118,7 @@ public class CameraBehaviour : MonoBehaviour
         else
         {
             // Stop zooming out, once starting size is reached
-            if ((Camera.main.orthographicSize - zoomTo) < temp)
+            if ((Camera.main.orthographicSize - zoomTo) < snapDistance)
             {
                 Camera.main.orthographicSize = zoomTo;
                 _isZooming = false;
@@ -204,11 +204,11 @@ public class CameraBehaviour : MonoBehaviour
         {
             Vector3 camPos = Camera.main.transform.position;
 
-            float xMin = Random.value * _shakeAmount * 2f - _shakeAmount;
-            float yMin = Random.value * _shakeAmount * 2f - _shakeAmount;
+            float xOffset = Random.value * _shakeAmount * 2f - _shakeAmount;
+            float yOffset = Random.value * _shakeAmount * 2f - _shakeAmount;
 
-            camPos.x += xMin;
-            camPos.y += yMin;
+            camPos.x += xOffset;
+            camPos.y += yOffset;
             // Z is forced to -10 so the camera stays in front of the 2D scene.
             camPos.z = -10f;
             Camera.main.transform.position = camPos;

@@ -50,7 +50,7 @@ public class CameraControl : MonoBehaviour
         DebugTestOffset();
     }
 
-    IEnumerator CamShakeShake(float duration, float magnitude)
+    IEnumerator CamShake(float duration, float magnitude)
     {
         float elapsed = 0f;
 

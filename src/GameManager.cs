@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
 		ReferenceComboFeedback();
 
 		//UI
-		InititaliseAllUI();
+		InitialiseAllUI();
 	}
 
 	private void ReferenceComponents()
@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour
 		activateCheckpointFeedback = Resources.Load<GameObject>("ActivateCheckpointFeedbackParticle");
 	}
 
-	private void InititaliseAllUI()
+	private void InitialiseAllUI()
 	{
 		//Damage
 		damageUIFeedback = CreateUI("DamageUIFeedback", false);

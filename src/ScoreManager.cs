@@ -82,9 +82,9 @@ public class ScoreManager : MonoBehaviour {
 	/// <param name="stunt">Stunt.</param>
 	public void IncreaseScore(StuntTypes stunt) {
 		// Throws for NONE, which has no score entry.
-		int scoreProceed = stuntScore [stunt];
+		int scoreToAdd = stuntScore [stunt];
 		
-		scoreGathered += scoreProceed;
+		scoreGathered += scoreToAdd;
 		requireTallyScore = true;
 		currentComboTime = 0f;
 		
@@ -107,7 +107,7 @@ public class ScoreManager : MonoBehaviour {
 			isNewStunt = true;
 		}
 
-		TrackStuntScore (scoreProceed);
+		TrackStuntScore (scoreToAdd);
 		GameManager.instance.SetComboText (scoreGathered, comboCounter);
 		GameManager.instance.SetStuntText (stuntName [stunt], currentStuntScore, isNewStunt, true);
 	}

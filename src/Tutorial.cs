@@ -30,7 +30,7 @@ public class Tutorial : MonoBehaviour {
 	public ActionChecks actionCheck;
 
 	private enum ActivationState {NOT_ACTIVATED, ACTIVATED, WAITING};
-	private ActivationState aState = ActivationState.NOT_ACTIVATED;
+	private ActivationState activationState = ActivationState.NOT_ACTIVATED;
 
 	[Tooltip("Number of times the player must perform this action")]
 	public int numOfTimes = 1;
@@ -50,7 +50,7 @@ public class Tutorial : MonoBehaviour {
 	void Update () {
 		// Once the task is complete, the hint text is forced off every frame, even if the player
 		// stays inside.
-		switch (aState) {
+		switch (activationState) {
 		case ActivationState.ACTIVATED:
 			tutorialText.SetActive (false);
 			break;
@@ -70,10 +70,10 @@ public class Tutorial : MonoBehaviour {
 
 			// A completed task does not reclaim the quest header. The trigger still becomes the
 			// current tutorial, so CheckAction keeps being routed here.
-			if (aState != ActivationState.ACTIVATED) {
+			if (activationState != ActivationState.ACTIVATED) {
 				GameManager.instance.SetQuestHeader(taskHeader);
 				GameManager.instance.SetQuestText(task, counter, numOfTimes);
-				aState = ActivationState.WAITING;
+				activationState = ActivationState.WAITING;
 			}
 			GameManager.instance.CurrentTutorial = this;
 		}
@@ -92,12 +92,12 @@ public class Tutorial : MonoBehaviour {
 
 	public void CheckAction (ActionChecks action) {
 		// Counting stops after completion, so the score is awarded once per tutorial.
-		if (aState != ActivationState.ACTIVATED && action == actionCheck) {
+		if (activationState != ActivationState.ACTIVATED && action == actionCheck) {
 			counter++;
 			GameManager.instance.SetQuestText (task, counter, numOfTimes);
 
 			if (counter >= numOfTimes) {
-				aState = ActivationState.ACTIVATED;
+				activationState = ActivationState.ACTIVATED;
 				GameManager.ScoreManager.IncreaseScore (completionScore, taskHeader);
 				StartCoroutine(GameManager.instance.FadeQuestText(1f, true));
 			}
